@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Timers;
+using System.Web.Caching;
+
+namespace Lesson1_CustomCache
+{
+    /// <summary>
+    /// Stores each cached entry as a binary file named after its key under cachePath; expiry times
+    /// are kept only in memory, in cacheExpireList.
+    /// </summary>
+    public class DiscCacheProvider : OutputCacheProvider
+    {
+        private string cachePath = @"C:\Cache\";
+        private Timer watcher;
+        private ConcurrentDictionary<string, DateTime> cacheExpireList;
+
+        public DiscCacheProvider()
+        {
+            cacheExpireList = new ConcurrentDictionary<string, DateTime>();
+
+            // Every 3000 ms the timer deletes files whose expiry has passed, so an expired file
+            // can still be read by Get until the next tick.
+            watcher = new Timer(3000);
+            watcher.Elapsed += (o, e) =>
+            {
+                // Expiry times are stored as local time, so they are compared with DateTime.Now
+                // rather than UtcNow.
+                var expiredKeys = cacheExpireList.Where(cacheItem=>cacheItem.Value<DateTime.Now); //fin all expired keys
+                foreach(var cacheItem in expiredKeys){
+                    Remove(cacheItem.Key); //remove key from cache storage
+                    //remove key from expireList
+                    DateTime value;
+                    // Dropping the key after its file is deleted keeps later ticks from handling
+                    // it again.
+                    cacheExpireList.TryRemove(cacheItem.Key, out value);
+                }
+            };
+            watcher.Start();
+        }
+
+        public override object Add(string key, object entry, DateTime utcExpiry)
+        {
+            // The key becomes the file name: key "abc" is written to C:\Cache\abc.binary, and
+            // FileMode.Create overwrites an existing file.
+            FileStream fileStream = new FileStream(String.Format("{0}{1}.binary", cachePath, key), System.IO.FileMode.Create, System.IO.FileAccess.Write);
+            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            binaryFormatter.Serialize(fileStream, entry);
+            fileStream.Close();
+            //regusterin cache key expiration
+            cacheExpireList.TryAdd(key, utcExpiry.ToLocalTime());
+            return entry;
+        }
+
+        public override object Get(string key)
+        {
+            string path = String.Format("{0}{1}.binary", cachePath, key);
+            // A missing file returns null, which the output cache treats as a miss.
+            if (File.Exists(path))
+            {
+                FileStream fileStream = new FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                object obj = binaryFormatter.Deserialize(fileStream);
+                fileStream.Close();
+                return obj;
+            }
+            return null;
+
+        }
+
+        public override void Remove(string key)
+        {
+            string path = String.Format("{0}{1}.binary", cachePath, key);
+            if (File.Exists(path))
+            {
+                File.Delete(path);                
+            }
+        }
+
+        public override void Set(string key, object entry, DateTime utcExpiry)
+        {
+            string path = String.Format("{0}{1}.binary", cachePath, key);
+            FileStream fileStream = new FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            binaryFormatter.Serialize(fileStream, entry);
+            fileStream.Close();
+            //Registering cache key expiration
+            cacheExpireList[key] = utcExpiry.ToLocalTime();
+        }
+    }
+}
