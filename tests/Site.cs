@@ -1,0 +1,90 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// One site served by serve.sh from the project's root, as the README starts it, for the life
+    /// of a test class; one browser's cookies.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
+        readonly Process host;
+        readonly HttpClient client;
+
+        /// <summary>The address of the last response, after any redirects.</summary>
+        public Uri Location { get; private set; }
+
+        protected Site(string folder, int port, string page)
+        {
+            host = Start("bash", "serve.sh " + folder + " " + port);
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            {
+                BaseAddress = new Uri("http://127.0.0.1:" + port + "/")
+            };
+            // The first request compiles the site's pages.
+            for (int tries = 0; !Answers(page); tries++)
+            {
+                if (tries == 240)
+                    throw new TimeoutException(folder + " did not answer");
+                Thread.Sleep(500);
+            }
+        }
+
+        public static Process Start(string file, string arguments)
+        {
+            return Process.Start(new ProcessStartInfo(file, arguments) { WorkingDirectory = Root, UseShellExecute = false });
+        }
+
+        public string Get(string path)
+        {
+            return Read(client.GetAsync(path).Result);
+        }
+
+        /// <summary>Posts the page's form back as a browser does: its hidden fields, then the fields given as name, value.</summary>
+        public string PostBack(string path, params string[] fields)
+        {
+            var form = Regex.Matches(Get(path), "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+            for (int i = 0; i < fields.Length; i += 2)
+                form[fields[i]] = fields[i + 1];
+            return Read(client.PostAsync(path, new FormUrlEncodedContent(form)).Result);
+        }
+
+        string Read(HttpResponseMessage response)
+        {
+            Location = response.RequestMessage.RequestUri;
+            return response.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
+        }
+
+        bool Answers(string page)
+        {
+            try
+            {
+                return client.GetAsync(page).Result.IsSuccessStatusCode;
+            }
+            catch (AggregateException)
+            {
+                return false;
+            }
+        }
+
+        static string FindRoot(string folder)
+        {
+            return File.Exists(Path.Combine(folder, "serve.sh")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd('/')));
+        }
+
+        public void Dispose()
+        {
+            Start("kill", "-TERM " + host.Id).WaitForExit();
+            host.WaitForExit();
+        }
+    }
+}
