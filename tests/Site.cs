@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 
@@ -85,6 +86,38 @@ namespace Tests
         {
             Start("kill", "-TERM " + host.Id).WaitForExit();
             host.WaitForExit();
+        }
+    }
+
+    /// <summary>The SQL Server stand-in, started from the project's root unless it already runs.</summary>
+    public static class StandIn
+    {
+        static Process process;
+
+        public static void Start()
+        {
+            lock (typeof(StandIn))
+            {
+                if (process != null || Listening())
+                    return;
+                process = Site.Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll");
+                AppDomain.CurrentDomain.DomainUnload += (sender, e) => process.Kill();
+                while (!Listening())
+                    Thread.Sleep(200);
+            }
+        }
+
+        static bool Listening()
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", 1433).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
     }
 }
