@@ -19,14 +19,16 @@ namespace Tests
         public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
         readonly Process host;
         readonly HttpClient client;
+        public readonly CookieContainer Cookies = new CookieContainer();
 
         /// <summary>The address of the last response, after any redirects.</summary>
         public Uri Location { get; private set; }
 
         protected Site(string folder, int port, string page)
         {
+            StandIn.Start();
             host = Start("bash", "serve.sh " + folder + " " + port);
-            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() })
+            client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies })
             {
                 BaseAddress = new Uri("http://127.0.0.1:" + port + "/")
             };

@@ -64,7 +64,7 @@ namespace OldStyleSession
 
                     // The compressed copy is made from the plain file just written, so the first
                     // stream must be closed before this read.
-                    byte[] buff = File.ReadAllBytes(@"C:\DataSet.bin");
+                    byte[] buff = File.ReadAllBytes(@"c:\DataSet.bin");
 
                     blah.Write(buff, 0, buff.Length);
 
