@@ -31,6 +31,7 @@ while (true)
 
 class TdsSession(TcpClient client)
 {
+    static readonly byte[] Collation = [9, 4, 0xD0, 0, 52]; // Latin1 (LCID 0x0409), sort id 52
     readonly NetworkStream net = client.GetStream();
     int packetSize = 4096;
     SqliteConnection? db;
@@ -42,25 +43,14 @@ class TdsSession(TcpClient client)
             while (true)
             {
                 var (type, message) = Receive();
-                switch (type)
-                {
-                    case 0x12: // PRELOGIN: VERSION, ENCRYPTION = 2 (not supported), INSTOPT, MARS off
-                        Send([0, 0, 21, 0, 6, 1, 0, 27, 0, 1, 2, 0, 28, 0, 1, 4, 0, 29, 0, 1, 0xFF,
-                              11, 0, 0, 0, 0, 0, 2, 0, 0]);
-                        break;
-                    case 0x10:
-                        Login(message);
-                        break;
-                    case 0x01: // SQL batch: ALL_HEADERS, then the text
-                        Execute(Encoding.Unicode.GetString(message, AllHeaders(message), message.Length - AllHeaders(message)), []);
-                        break;
-                    case 0x03:
-                        Rpc(message);
-                        break;
-                    case 0x06: // ATTENTION: every reply is already sent, so it is acknowledged alone
-                        Send(Tokens(w => Done(w, 0x20, 0)));
-                        break;
-                }
+                if (type == 0x12) // PRELOGIN: VERSION, ENCRYPTION = 2 (not supported), INSTOPT, MARS off
+                    Send([0, 0, 21, 0, 6, 1, 0, 27, 0, 1, 2, 0, 28, 0, 1, 4, 0, 29, 0, 1, 0xFF, 11, 0, 0, 0, 0, 0, 2, 0, 0]);
+                else if (type == 0x10)
+                    Login(message);
+                else if (type == 0x01 || type == 0x03)
+                    Execute(message, type == 0x03);
+                else if (type == 0x06) // ATTENTION: every reply is already sent, so it is acknowledged alone
+                    Send(Tokens(w => Done(w, 0x20, 0)));
             }
         }
         catch (Exception e) when (e is EndOfStreamException or IOException) { }
@@ -102,9 +92,7 @@ class TdsSession(TcpClient client)
 
     void Login(byte[] m)
     {
-        int asked = BitConverter.ToInt32(m, 8);
-        if (asked >= 512)
-            packetSize = Math.Min(asked, packetSize);
+        packetSize = Math.Clamp(BitConverter.ToInt32(m, 8), 512, packetSize);
         var database = Encoding.Unicode.GetString(m, BitConverter.ToUInt16(m, 68), BitConverter.ToUInt16(m, 70) * 2);
         var file = database + ".sqlite";
         if (!File.Exists(file))
@@ -133,82 +121,49 @@ class TdsSession(TcpClient client)
         Send(Tokens(w =>
         {
             Token(w, 0xE3, b => { b.Write((byte)1); BVarChar(b, database); BVarChar(b, "master"); });
-            // the default collation, Latin1 (LCID 0x0409, sort id 52), for the client's parameters
-            Token(w, 0xE3, b => { b.Write((byte)7); b.Write((byte)5); b.Write([9, 4, 0xD0, 0, 52]); b.Write((byte)0); });
-            Token(w, 0xAD, b =>
-            {
-                b.Write((byte)1);
-                b.Write([0x74, 0, 0, 4]);
-                BVarChar(b, "SQL Server stand-in");
-                b.Write([11, 0, 0, 0]);
-            });
+            Token(w, 0xE3, b => { b.Write((byte)7); b.Write((byte)5); b.Write(Collation); b.Write((byte)0); });
+            Token(w, 0xAD, b => { b.Write((byte)1); b.Write([0x74, 0, 0, 4]); BVarChar(b, "SQL Server stand-in"); b.Write([11, 0, 0, 0]); });
             Done(w, 0, 0);
         }));
     }
 
-    static int AllHeaders(byte[] m) => BitConverter.ToInt32(m, 0);
-
-    // sp_executesql: the statement, the parameters' declarations, then the parameters' values
-    void Rpc(byte[] m)
-    {
-        int p = AllHeaders(m);
-        int nameLength = BitConverter.ToUInt16(m, p);
-        p += 2 + (nameLength == 0xFFFF ? 2 : nameLength * 2) + 2; // procedure id or name, option flags
-        var arguments = new List<(string name, object? value)>();
-        while (p < m.Length)
-        {
-            var name = Encoding.Unicode.GetString(m, p + 1, m[p] * 2);
-            p += 1 + m[p] * 2 + 1; // name, status flags
-            object? value;
-            byte type = m[p++];
-            if (type == 0x26) // INTN
-            {
-                int length = m[p + 1];
-                p += 2;
-                value = length switch { 0 => null, 4 => BitConverter.ToInt32(m, p), _ => BitConverter.ToInt64(m, p) };
-                p += length;
-            }
-            else if (type == 0xE7) // NVARCHAR, with its collation
-            {
-                bool max = BitConverter.ToUInt16(m, p) == 0xFFFF;
-                p += 7;
-                var text = new MemoryStream();
-                bool isNull;
-                if (max)
-                {
-                    isNull = BitConverter.ToUInt64(m, p) == ulong.MaxValue;
-                    p += 8;
-                    for (int chunk; !isNull && (chunk = BitConverter.ToInt32(m, p)) != 0; p += chunk)
-                        text.Write(m, p += 4, chunk);
-                    p += isNull ? 0 : 4;
-                }
-                else
-                {
-                    int length = BitConverter.ToUInt16(m, p);
-                    isNull = length == 0xFFFF;
-                    p += 2;
-                    if (!isNull)
-                        text.Write(m, p, length);
-                    p += isNull ? 0 : length;
-                }
-                value = isNull ? null : Encoding.Unicode.GetString(text.ToArray());
-            }
-            else
-                throw new NotSupportedException($"parameter type 0x{type:X2}");
-            arguments.Add((name, value));
-        }
-        Execute((string)arguments[0].value!, arguments.Skip(2));
-    }
-
-    void Execute(string sql, IEnumerable<(string name, object? value)> arguments)
+    // A batch is ALL_HEADERS then the text; an RPC of sp_executesql is ALL_HEADERS, the procedure,
+    // then the parameters: the statement, the declarations, then the values.
+    void Execute(byte[] m, bool rpc)
     {
         byte[] reply;
         try
         {
             using var command = db!.CreateCommand();
-            command.CommandText = sql;
-            foreach (var (name, value) in arguments)
-                command.Parameters.AddWithValue(name, value ?? DBNull.Value);
+            int p = BitConverter.ToInt32(m, 0);
+            if (!rpc)
+                command.CommandText = Encoding.Unicode.GetString(m, p, m.Length - p);
+            p += rpc ? 2 + (BitConverter.ToUInt16(m, p) == 0xFFFF ? 2 : BitConverter.ToUInt16(m, p) * 2) + 2 : m.Length;
+            for (int i = 0; p < m.Length; i++)
+            {
+                var name = Encoding.Unicode.GetString(m, p + 1, m[p] * 2);
+                p += 1 + m[p] * 2 + 1; // name, status flags
+                object value;
+                byte type = m[p++];
+                if (type == 0x26) // INTN: max length, length, value
+                {
+                    int length = m[p + 1];
+                    value = length == 0 ? DBNull.Value : length == 4 ? BitConverter.ToInt32(m, p + 2) : BitConverter.ToInt64(m, p + 2);
+                    p += 2 + length;
+                }
+                else if (type == 0xE7) // NVARCHAR: max length, collation, length, text
+                {
+                    int length = BitConverter.ToUInt16(m, p + 7);
+                    value = length == 0xFFFF ? DBNull.Value : Encoding.Unicode.GetString(m, p + 9, length);
+                    p += 9 + (length == 0xFFFF ? 0 : length);
+                }
+                else
+                    throw new NotSupportedException($"parameter type 0x{type:X2}");
+                if (i == 0)
+                    command.CommandText = (string)value;
+                else if (i > 1)
+                    command.Parameters.AddWithValue(name, value);
+            }
             using var reader = command.ExecuteReader();
             reply = Tokens(w =>
             {
@@ -221,7 +176,7 @@ class TdsSession(TcpClient client)
                 } while (more);
             });
         }
-        catch (Exception e) when (e is SqliteException or NotSupportedException or FormatException or InvalidCastException)
+        catch (Exception e)
         {
             reply = Tokens(w => { Error(w, 50000, e.Message); Done(w, 0x02, 0); });
         }
@@ -229,38 +184,34 @@ class TdsSession(TcpClient client)
     }
 
     // The column's TDS type from its declared SQLite type (else its value's storage class), and
-    // its length for the fixed-size types; text and binary go as nvarchar(max) and varbinary(max).
-    static (byte type, byte length) TdsType(string declared)
+    // the length of the fixed-size types; text and binary go as nvarchar(max) and varbinary(max).
+    static (byte type, byte length) TdsType(string declared) => declared.ToLowerInvariant() switch
     {
-        var t = declared.ToLowerInvariant();
-        return t switch
-        {
-            "bit" => (0x68, 1),
-            "int" or "smallint" or "tinyint" => (0x26, 4),
-            "integer" or "bigint" => (0x26, 8),
-            _ when t.Contains("date") => (0x6F, 8),
-            "float" or "real" or "money" or "decimal" or "numeric" => (0x6D, 8),
-            _ when t.Contains("binary") || t.Contains("image") || t.Contains("blob") => (0xA5, 0),
-            _ => (0xE7, 0),
-        };
-    }
+        "bit" => (0x68, 1),
+        "int" => (0x26, 4),
+        "integer" or "bigint" => (0x26, 8),
+        "datetime" => (0x6F, 8),
+        "float" or "real" or "money" => (0x6D, 8),
+        "varbinary" or "blob" => (0xA5, 0),
+        _ => (0xE7, 0),
+    };
 
     static long Rows(BinaryWriter w, SqliteDataReader reader)
     {
         var types = Enumerable.Range(0, reader.FieldCount).Select(i => TdsType(reader.GetDataTypeName(i))).ToArray();
-        w.Write((byte)0x81); // COLMETADATA
+        w.Write((byte)0x81); // COLMETADATA: user type, flags (nullable), type, name
         w.Write((ushort)types.Length);
         for (int i = 0; i < types.Length; i++)
         {
-            w.Write(0u); // user type
-            w.Write((ushort)1); // nullable
+            w.Write(0u);
+            w.Write((ushort)1);
             w.Write(types[i].type);
             if (types[i].length > 0)
                 w.Write(types[i].length);
             else
                 w.Write((ushort)0xFFFF);
             if (types[i].type == 0xE7)
-                w.Write(new byte[] { 9, 4, 0xD0, 0, 52 });
+                w.Write(Collation);
             BVarChar(w, reader.GetName(i));
         }
         long rows = 0;
@@ -275,34 +226,31 @@ class TdsSession(TcpClient client)
                     var bytes = reader.IsDBNull(i) ? null
                         : type == 0xE7 ? Encoding.Unicode.GetBytes(reader.GetString(i)) : reader.GetFieldValue<byte[]>(i);
                     w.Write(bytes == null ? ulong.MaxValue : (ulong)bytes.Length);
-                    if (bytes == null)
-                        continue;
-                    if (bytes.Length > 0)
+                    if (bytes?.Length > 0)
                     {
                         w.Write(bytes.Length);
                         w.Write(bytes);
                     }
-                    w.Write(0);
+                    if (bytes != null)
+                        w.Write(0);
+                    continue;
                 }
-                else if (reader.IsDBNull(i))
-                    w.Write((byte)0);
-                else
+                w.Write(reader.IsDBNull(i) ? (byte)0 : length);
+                if (reader.IsDBNull(i))
+                    continue;
+                if (type == 0x68)
+                    w.Write(reader.GetBoolean(i));
+                else if (type == 0x26 && length == 4)
+                    w.Write(reader.GetInt32(i));
+                else if (type == 0x26)
+                    w.Write(reader.GetInt64(i));
+                else if (type == 0x6D)
+                    w.Write(reader.GetDouble(i));
+                else // days since 1900, then 1/300 s of the day
                 {
-                    w.Write(length);
-                    if (type == 0x68)
-                        w.Write(reader.GetBoolean(i));
-                    else if (type == 0x26 && length == 4)
-                        w.Write(reader.GetInt32(i));
-                    else if (type == 0x26)
-                        w.Write(reader.GetInt64(i));
-                    else if (type == 0x6D)
-                        w.Write(reader.GetDouble(i));
-                    else
-                    {
-                        var time = reader.GetDateTime(i); // days since 1900, then 1/300 s of the day
-                        w.Write((time.Date - new DateTime(1900, 1, 1)).Days);
-                        w.Write((uint)(time.TimeOfDay.Ticks * 300 / TimeSpan.TicksPerSecond));
-                    }
+                    var time = reader.GetDateTime(i);
+                    w.Write((time.Date - new DateTime(1900, 1, 1)).Days);
+                    w.Write((uint)(time.TimeOfDay.Ticks * 300 / TimeSpan.TicksPerSecond));
                 }
             }
         }
@@ -324,16 +272,16 @@ class TdsSession(TcpClient client)
         w.Write(bytes);
     }
 
+    // ERROR: number, state, class 16, message, server, procedure, line
     static void Error(BinaryWriter w, int number, string message) => Token(w, 0xAA, b =>
     {
         b.Write(number);
-        b.Write((byte)1); // state
-        b.Write((byte)16); // class: an error
+        b.Write([1, 16]);
         b.Write((ushort)message.Length);
         b.Write(Encoding.Unicode.GetBytes(message));
         BVarChar(b, "SQL Server stand-in");
         BVarChar(b, "");
-        b.Write(1); // line
+        b.Write(1);
     });
 
     static void Done(BinaryWriter w, ushort status, long rows)
