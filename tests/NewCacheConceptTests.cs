@@ -20,7 +20,7 @@ namespace Tests
 
         public NewCacheConceptTests()
         {
-            StandIn.Start();
+            Site.StartStandIn();
             Directory.CreateDirectory(folder);
             pdf = Path.Combine(folder, "ASP_NET_4_and_Visual_Studio_2010_Web_Development_Overview.pdf");
             File.Copy(Path.Combine(Site.Root, "001_NewCacheConcept/src", Path.GetFileName(pdf)), pdf);

@@ -11,12 +11,13 @@ using System.Threading;
 namespace Tests
 {
     /// <summary>
-    /// One site served by serve.sh from the project's root, as the README starts it, for the life
-    /// of a test class; one browser's cookies.
+    /// One site served by serve.sh from the project's root, after the SQL Server stand-in, as the
+    /// README starts them, for the life of a test class; one browser's cookies.
     /// </summary>
     public class Site : IDisposable
     {
         public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
+        static Process standIn;
         readonly Process host;
         readonly HttpClient client;
         public readonly CookieContainer Cookies = new CookieContainer();
@@ -26,24 +27,48 @@ namespace Tests
 
         protected Site(string folder, int port, string page)
         {
-            StandIn.Start();
+            StartStandIn();
             host = Start("bash", "serve.sh " + folder + " " + port);
-            client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies })
+            client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") };
+            WaitFor(() => client.GetAsync(page).Result.EnsureSuccessStatusCode()); // the first request compiles the pages
+        }
+
+        /// <summary>Starts the SQL Server stand-in unless it runs already.</summary>
+        public static void StartStandIn()
+        {
+            lock (Root)
             {
-                BaseAddress = new Uri("http://127.0.0.1:" + port + "/")
-            };
-            // The first request compiles the site's pages.
-            for (int tries = 0; !Answers(page); tries++)
-            {
-                if (tries == 240)
-                    throw new TimeoutException(folder + " did not answer");
-                Thread.Sleep(500);
+                try
+                {
+                    new TcpClient("127.0.0.1", 1433).Close();
+                    return;
+                }
+                catch (SocketException) { }
+                standIn = Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll");
+                AppDomain.CurrentDomain.DomainUnload += (sender, e) => standIn.Kill();
+                WaitFor(() => new TcpClient("127.0.0.1", 1433).Close());
             }
         }
 
-        public static Process Start(string file, string arguments)
+        static Process Start(string file, string arguments)
         {
             return Process.Start(new ProcessStartInfo(file, arguments) { WorkingDirectory = Root, UseShellExecute = false });
+        }
+
+        static void WaitFor(Action attempt)
+        {
+            for (int tries = 0; ; tries++)
+            {
+                try
+                {
+                    attempt();
+                    return;
+                }
+                catch (Exception) when (tries < 600)
+                {
+                    Thread.Sleep(200);
+                }
+            }
         }
 
         public string Get(string path)
@@ -67,18 +92,6 @@ namespace Tests
             return response.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
         }
 
-        bool Answers(string page)
-        {
-            try
-            {
-                return client.GetAsync(page).Result.IsSuccessStatusCode;
-            }
-            catch (AggregateException)
-            {
-                return false;
-            }
-        }
-
         static string FindRoot(string folder)
         {
             return File.Exists(Path.Combine(folder, "serve.sh")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd('/')));
@@ -88,38 +101,6 @@ namespace Tests
         {
             Start("kill", "-TERM " + host.Id).WaitForExit();
             host.WaitForExit();
-        }
-    }
-
-    /// <summary>The SQL Server stand-in, started from the project's root unless it already runs.</summary>
-    public static class StandIn
-    {
-        static Process process;
-
-        public static void Start()
-        {
-            lock (typeof(StandIn))
-            {
-                if (process != null || Listening())
-                    return;
-                process = Site.Start("dotnet", "stubs/SqlServer/bin/SqlServer.dll");
-                AppDomain.CurrentDomain.DomainUnload += (sender, e) => process.Kill();
-                while (!Listening())
-                    Thread.Sleep(200);
-            }
-        }
-
-        static bool Listening()
-        {
-            try
-            {
-                new TcpClient("127.0.0.1", 1433).Close();
-                return true;
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
         }
     }
 }
