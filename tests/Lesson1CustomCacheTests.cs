@@ -14,14 +14,9 @@ namespace Tests
     }
 
     /// <summary>Default.aspx is cached for 5 s in memory, its two user controls for 30 s by DiscCacheProvider.</summary>
-    public class Lesson1CustomCacheTests : IClassFixture<Lesson1CustomCacheSite>
+    public class Lesson1CustomCacheTests : SiteTests<Lesson1CustomCacheSite>
     {
-        readonly Site site;
-
-        public Lesson1CustomCacheTests(Lesson1CustomCacheSite site)
-        {
-            this.site = site;
-        }
+        public Lesson1CustomCacheTests(Lesson1CustomCacheSite site) : base(site) { }
 
         // the page's time, then each user control's
         string[] Times()

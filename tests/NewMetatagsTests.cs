@@ -7,14 +7,9 @@ namespace Tests
         public NewMetatagsSite() : base("003_NewMetatags/src", 8003, "Home.aspx") { }
     }
 
-    public class NewMetatagsTests : IClassFixture<NewMetatagsSite>
+    public class NewMetatagsTests : SiteTests<NewMetatagsSite>
     {
-        readonly Site site;
-
-        public NewMetatagsTests(NewMetatagsSite site)
-        {
-            this.site = site;
-        }
+        public NewMetatagsTests(NewMetatagsSite site) : base(site) { }
 
         [Fact]
         public void SetRendersTheTypedTextAsTheHomePagesMetaTags()

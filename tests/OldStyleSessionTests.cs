@@ -11,14 +11,9 @@ namespace Tests
         public OldStyleSessionSite() : base("004_OldStyleSession/src", 8004, "Default.aspx") { }
     }
 
-    public class OldStyleSessionTests : IClassFixture<OldStyleSessionSite>
+    public class OldStyleSessionTests : SiteTests<OldStyleSessionSite>
     {
-        readonly Site site;
-
-        public OldStyleSessionTests(OldStyleSessionSite site)
-        {
-            this.site = site;
-        }
+        public OldStyleSessionTests(OldStyleSessionSite site) : base(site) { }
 
         string WriteSession(string sessionId)
         {

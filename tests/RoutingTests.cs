@@ -7,14 +7,9 @@ namespace Tests
         public RoutingSite() : base("005_Routing/src", 8005, "Home.aspx") { }
     }
 
-    public class RoutingTests : IClassFixture<RoutingSite>
+    public class RoutingTests : SiteTests<RoutingSite>
     {
-        readonly Site site;
-
-        public RoutingTests(RoutingSite site)
-        {
-            this.site = site;
-        }
+        public RoutingTests(RoutingSite site) : base(site) { }
 
         [Fact]
         public void ChoosingACategoryRedirectsToItsNamedRoute()

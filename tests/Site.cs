@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Xunit;
 
 namespace Tests
 {
@@ -101,6 +102,17 @@ namespace Tests
         {
             Start("kill", "-TERM " + host.Id).WaitForExit();
             host.WaitForExit();
+        }
+    }
+
+    /// <summary>Tests of one site, which starts once for the class.</summary>
+    public abstract class SiteTests<TSite> : IClassFixture<TSite> where TSite : Site
+    {
+        protected readonly Site site;
+
+        protected SiteTests(TSite site)
+        {
+            this.site = site;
         }
     }
 }

@@ -138,8 +138,12 @@ class TdsSession(TcpClient client)
             int p = BitConverter.ToInt32(m, 0);
             if (!rpc)
                 command.CommandText = Encoding.Unicode.GetString(m, p, m.Length - p);
-            p += rpc ? 2 + (BitConverter.ToUInt16(m, p) == 0xFFFF ? 2 : BitConverter.ToUInt16(m, p) * 2) + 2 : m.Length;
-            for (int i = 0; p < m.Length; i++)
+            else // 0xFFFF and the procedure's id, or its name; option flags
+            {
+                int nameLength = BitConverter.ToUInt16(m, p);
+                p += 2 + (nameLength == 0xFFFF ? 2 : nameLength * 2) + 2;
+            }
+            for (int i = 0; rpc && p < m.Length; i++)
             {
                 var name = Encoding.Unicode.GetString(m, p + 1, m[p] * 2);
                 p += 1 + m[p] * 2 + 1; // name, status flags
@@ -221,9 +225,10 @@ class TdsSession(TcpClient client)
             for (int i = 0; i < types.Length; i++)
             {
                 var (type, length) = types[i];
+                bool isNull = reader.IsDBNull(i);
                 if (length == 0) // PLP: total length, one chunk, terminator
                 {
-                    var bytes = reader.IsDBNull(i) ? null
+                    var bytes = isNull ? null
                         : type == 0xE7 ? Encoding.Unicode.GetBytes(reader.GetString(i)) : reader.GetFieldValue<byte[]>(i);
                     w.Write(bytes == null ? ulong.MaxValue : (ulong)bytes.Length);
                     if (bytes?.Length > 0)
@@ -235,8 +240,8 @@ class TdsSession(TcpClient client)
                         w.Write(0);
                     continue;
                 }
-                w.Write(reader.IsDBNull(i) ? (byte)0 : length);
-                if (reader.IsDBNull(i))
+                w.Write(isNull ? (byte)0 : length);
+                if (isNull)
                     continue;
                 if (type == 0x68)
                     w.Write(reader.GetBoolean(i));
