@@ -74,5 +74,28 @@ namespace Tests
             Assert.False(File.Exists(@"C:\Cache\" + key + ".binary"));
             Assert.Null(provider.Get(key));
         }
+
+        [Fact]
+        public void AddReturnsAndKeepsAnEntryThatIsStillCached()
+        {
+            provider.Add(key, "first", DateTime.UtcNow.AddMinutes(1));
+            Assert.Equal("first", provider.Add(key, "second", DateTime.UtcNow.AddMinutes(1)));
+            Assert.Equal("first", provider.Get(key));
+        }
+
+        [Fact]
+        public void AKeyWithSlashesIsStored()
+        {
+            provider.Set("a2/" + key, "entry", DateTime.UtcNow.AddMinutes(1));
+            Assert.Equal("entry", provider.Get("a2/" + key));
+        }
+
+        [Fact]
+        public void AfterARestartAnExpiredFileIsDeletedAndNotServed()
+        {
+            provider.Set(key, "entry", DateTime.UtcNow.AddMinutes(-1));
+            Assert.Null(new DiscCacheProvider().Get(key));
+            Assert.False(File.Exists(@"C:\Cache\" + key + ".binary"));
+        }
     }
 }

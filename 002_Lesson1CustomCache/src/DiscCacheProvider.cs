@@ -9,8 +9,8 @@ using System.Web.Caching;
 namespace Lesson1_CustomCache
 {
     /// <summary>
-    /// Stores each cached entry as a binary file named after its key under cachePath; expiry times
-    /// are kept only in memory, in cacheExpireList.
+    /// Stores each cached entry as a binary file named after its escaped key under cachePath; the
+    /// file's write time is its expiry, which cacheExpireList keeps in memory for the timer.
     /// </summary>
     public class DiscCacheProvider : OutputCacheProvider
     {
@@ -22,8 +22,8 @@ namespace Lesson1_CustomCache
         {
             cacheExpireList = new ConcurrentDictionary<string, DateTime>();
 
-            // Every 3000 ms the timer deletes files whose expiry has passed, so an expired file
-            // can still be read by Get until the next tick.
+            // Every 3000 ms the timer deletes files whose expiry has passed; Get deletes one that
+            // it finds expired before the next tick.
             watcher = new Timer(3000);
             watcher.Elapsed += (o, e) =>
             {
@@ -44,28 +44,36 @@ namespace Lesson1_CustomCache
 
         public override object Add(string key, object entry, DateTime utcExpiry)
         {
-            // The key becomes the file name: key "abc" is written to C:\Cache\abc.binary, and
-            // FileMode.Create overwrites an existing file.
-            FileStream fileStream = new FileStream(String.Format("{0}{1}.binary", cachePath, key), System.IO.FileMode.Create, System.IO.FileAccess.Write);
+            // An entry that is still cached is returned, and kept.
+            object cached = Get(key);
+            if (cached != null)
+                return cached;
+            // The escaped key becomes the file name: key "abc" is written to C:\Cache\abc.binary,
+            // and FileMode.Create overwrites an expired file.
+            FileStream fileStream = new FileStream(String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key)), System.IO.FileMode.Create, System.IO.FileAccess.Write);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Serialize(fileStream, entry);
             fileStream.Close();
+            File.SetLastWriteTimeUtc(fileStream.Name, utcExpiry);
             //regusterin cache key expiration
-            cacheExpireList.TryAdd(key, utcExpiry.ToLocalTime());
+            cacheExpireList[key] = utcExpiry.ToLocalTime();
             return entry;
         }
 
         public override object Get(string key)
         {
-            string path = String.Format("{0}{1}.binary", cachePath, key);
-            // A missing file returns null, which the output cache treats as a miss.
+            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
+            // An expired file is deleted; a missing file returns null, which the output cache
+            // treats as a miss.
+            if (File.Exists(path) && File.GetLastWriteTimeUtc(path) < DateTime.UtcNow)
+                Remove(key);
             if (File.Exists(path))
             {
-                FileStream fileStream = new FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                BinaryFormatter binaryFormatter = new BinaryFormatter();
-                object obj = binaryFormatter.Deserialize(fileStream);
-                fileStream.Close();
-                return obj;
+                using (FileStream fileStream = new FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    BinaryFormatter binaryFormatter = new BinaryFormatter();
+                    return binaryFormatter.Deserialize(fileStream);
+                }
             }
             return null;
 
@@ -73,7 +81,7 @@ namespace Lesson1_CustomCache
 
         public override void Remove(string key)
         {
-            string path = String.Format("{0}{1}.binary", cachePath, key);
+            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
             if (File.Exists(path))
             {
                 File.Delete(path);                
@@ -82,11 +90,12 @@ namespace Lesson1_CustomCache
 
         public override void Set(string key, object entry, DateTime utcExpiry)
         {
-            string path = String.Format("{0}{1}.binary", cachePath, key);
+            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
             FileStream fileStream = new FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Serialize(fileStream, entry);
             fileStream.Close();
+            File.SetLastWriteTimeUtc(path, utcExpiry);
             //Registering cache key expiration
             cacheExpireList[key] = utcExpiry.ToLocalTime();
         }
