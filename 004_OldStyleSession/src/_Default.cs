@@ -46,7 +46,7 @@ namespace OldStyleSession
                     Session.Add("ProductPhoto", ds);
 
                     // write uncompressed
-                    FileStream fs = new FileStream(@"c:\DataSet.bin", FileMode.OpenOrCreate,
+                    FileStream fs = new FileStream(@"c:\DataSet.bin", FileMode.Create,
                         FileAccess.Write);
 
                     // Writing the schema alongside the rows lets the file be read back into a
@@ -56,7 +56,7 @@ namespace OldStyleSession
                     fs.Close();
 
                     // write compressed
-                    FileStream zip = new FileStream(@"c:\DataSetZip.bin", FileMode.OpenOrCreate,
+                    FileStream zip = new FileStream(@"c:\DataSetZip.bin", FileMode.Create,
                         FileAccess.Write);
 
                     GZipStream blah = new GZipStream(zip,
