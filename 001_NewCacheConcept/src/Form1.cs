@@ -84,11 +84,11 @@ namespace NewCacheConcept
                 lstHistories.Items.Add(string.Format("Cache deki {0} key değerli nesnenin boyutu {1}", item.Key, fileContent.Length));
             }
 
-            CacheItem itemPeson = mCache.GetCacheItem("Person");
-            if (itemPeson != null)
+            CacheItem itemPerson = mCache.GetCacheItem("Person");
+            if (itemPerson != null)
             {
-                Person person = itemPeson.Value as Person;
-                lstHistories.Items.Add(string.Format("Cache deki {0} key değerli nesnenin Name değeri {1}", itemPeson.Key, person.Name));
+                Person person = itemPerson.Value as Person;
+                lstHistories.Items.Add(string.Format("Cache deki {0} key değerli nesnenin Name değeri {1}", itemPerson.Key, person.Name));
             }
 
             CacheItem itemTable = mCache.GetCacheItem("Products");
@@ -98,7 +98,7 @@ namespace NewCacheConcept
                 lstHistories.Items.Add(string.Format("Cache deki {0} key değerli nesnenin toplam satır sayısı {1}", itemTable.Key, table.Rows.Count));
             }
 
-            IDictionary<string, object> keyDât = mCache.GetValues(new string[] { "Person", "Products" });
+            IDictionary<string, object> values = mCache.GetValues(new string[] { "Person", "Products" });
         }
     }
 }
