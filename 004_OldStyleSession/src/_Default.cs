@@ -59,18 +59,18 @@ namespace OldStyleSession
                     FileStream zip = new FileStream(@"c:\DataSetZip.bin", FileMode.Create,
                         FileAccess.Write);
 
-                    GZipStream blah = new GZipStream(zip,
+                    GZipStream gzip = new GZipStream(zip,
                         CompressionMode.Compress);
 
                     // The compressed copy is made from the plain file just written, so the first
                     // stream must be closed before this read.
                     byte[] buff = File.ReadAllBytes(@"c:\DataSet.bin");
 
-                    blah.Write(buff, 0, buff.Length);
+                    gzip.Write(buff, 0, buff.Length);
 
                     // Closing the gzip stream flushes its final block; without it the compressed
                     // file is truncated.
-                    blah.Close();
+                    gzip.Close();
 
                     zip.Close();
                 }
@@ -97,14 +97,14 @@ namespace OldStyleSession
                 // Only the first matching row is reported.
                 if (dr.Read())
                 {
-                    SqlBytes wholeArray = dr.GetSqlBytes(0);
-                    SqlBytes logos = dr.GetSqlBytes(1);
+                    SqlBytes itemShort = dr.GetSqlBytes(0);
+                    SqlBytes itemLong = dr.GetSqlBytes(1);
 
                     // Either column may be null depending on where the item was stored, so a null
                     // column is reported as zero bytes.
                     Response.Write(string.Format("SessionItemShort length = {0}, SessionItemLong length = {1}",
-                        wholeArray.IsNull ? 0 : wholeArray.Length,
-                        logos.IsNull ? 0 : logos.Length));
+                        itemShort.IsNull ? 0 : itemShort.Length,
+                        itemLong.IsNull ? 0 : itemLong.Length));
                 }
 
                 dr.Close();
