@@ -29,7 +29,7 @@ namespace Lesson1_CustomCache
             {
                 // Expiry times are stored as local time, so they are compared with DateTime.Now
                 // rather than UtcNow.
-                var expiredKeys = cacheExpireList.Where(cacheItem=>cacheItem.Value<DateTime.Now); //fin all expired keys
+                var expiredKeys = cacheExpireList.Where(cacheItem=>cacheItem.Value<DateTime.Now); //find all expired keys
                 foreach(var cacheItem in expiredKeys){
                     Remove(cacheItem.Key); //remove key from cache storage
                     //remove key from expireList
@@ -55,7 +55,7 @@ namespace Lesson1_CustomCache
             binaryFormatter.Serialize(fileStream, entry);
             fileStream.Close();
             File.SetLastWriteTimeUtc(fileStream.Name, utcExpiry);
-            //regusterin cache key expiration
+            //registering cache key expiration
             cacheExpireList[key] = utcExpiry.ToLocalTime();
             return entry;
         }
