@@ -48,15 +48,7 @@ namespace Lesson1_CustomCache
             object cached = Get(key);
             if (cached != null)
                 return cached;
-            // The escaped key becomes the file name: key "abc" is written to C:\Cache\abc.binary,
-            // and FileMode.Create overwrites an expired file.
-            FileStream fileStream = new FileStream(String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key)), System.IO.FileMode.Create, System.IO.FileAccess.Write);
-            BinaryFormatter binaryFormatter = new BinaryFormatter();
-            binaryFormatter.Serialize(fileStream, entry);
-            fileStream.Close();
-            File.SetLastWriteTimeUtc(fileStream.Name, utcExpiry);
-            //registering cache key expiration
-            cacheExpireList[key] = utcExpiry.ToLocalTime();
+            Set(key, entry, utcExpiry);
             return entry;
         }
 
@@ -90,6 +82,7 @@ namespace Lesson1_CustomCache
 
         public override void Set(string key, object entry, DateTime utcExpiry)
         {
+            // The escaped key becomes the file name: key "abc" is written to C:\Cache\abc.binary.
             string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
             FileStream fileStream = new FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
