@@ -54,7 +54,7 @@ namespace Lesson1_CustomCache
 
         public override object Get(string key)
         {
-            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
+            string path = FilePath(key);
             // An expired file is deleted; a missing file returns null, which the output cache
             // treats as a miss.
             if (File.Exists(path) && File.GetLastWriteTimeUtc(path) < DateTime.UtcNow)
@@ -73,7 +73,7 @@ namespace Lesson1_CustomCache
 
         public override void Remove(string key)
         {
-            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
+            string path = FilePath(key);
             if (File.Exists(path))
             {
                 File.Delete(path);                
@@ -82,8 +82,7 @@ namespace Lesson1_CustomCache
 
         public override void Set(string key, object entry, DateTime utcExpiry)
         {
-            // The escaped key becomes the file name: key "abc" is written to C:\Cache\abc.binary.
-            string path = String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
+            string path = FilePath(key);
             FileStream fileStream = new FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             binaryFormatter.Serialize(fileStream, entry);
@@ -91,6 +90,12 @@ namespace Lesson1_CustomCache
             File.SetLastWriteTimeUtc(path, utcExpiry);
             //Registering cache key expiration
             cacheExpireList[key] = utcExpiry.ToLocalTime();
+        }
+
+        // The escaped key becomes the file name: key "abc" is stored in C:\Cache\abc.binary.
+        private string FilePath(string key)
+        {
+            return String.Format("{0}{1}.binary", cachePath, Uri.EscapeDataString(key));
         }
     }
 }
